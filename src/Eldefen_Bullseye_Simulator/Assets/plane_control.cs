@@ -24,6 +24,7 @@ public class plane_control : MonoBehaviour
     public Vector2 Start_pos;
     int angulo, height;
     bool Autopilot_state;
+    int au_height, au_speed;
     public Transform end;
 
     public Vector3 velocity = Vector3.right;
@@ -367,7 +368,14 @@ public class plane_control : MonoBehaviour
 
     public void Control()
     {
-        PC_cont();
+        if (Application.isMobilePlatform)
+        {
+            Movil_cont();
+        }
+        else
+        {
+            PC_cont();
+        }
     }
     public void Land_gear()
 
@@ -491,28 +499,36 @@ public class plane_control : MonoBehaviour
     }
     public void Autopilot_chg()
     {
-        
-
+        if (Autopilot_state)
+        {
+            au_apaga();
+        }
+        else
+        {
+            au_eniende();
+        }
     }
     void au_eniende()
     {
-
+        Autopilot_state = true;
+        au_height = height;
+        au_speed = (int)movementSpeed * 10;
     }
     void au_apaga()
     {
-
+        Autopilot_state = false;
     }
     public void inc_alt(int dif)
     {
-
+        au_height += dif;
     }
     public void des_alt(int dif)
     {
-
+        au_height -= dif;
     }
     public void au_chspeed(int dif)
     {
-
+        au_speed += dif;
     }
     void Clear_TO()
     {
@@ -522,7 +538,41 @@ public class plane_control : MonoBehaviour
     }
     void Autopilot()
     {
+        if (!Autopilot_state)
+        {
+            au_alt.text = "--- ft";
+            au_spd.text = "--- kn";
+            return;
+        }
+        au_alt.text = au_height.ToString() + " ft";
+        au_spd.text = au_speed.ToString() + " kn";
 
+        int target = 0;
+        if (height < au_height)
+        {
+            target = max_angulo;
+        }
+        else if (height > au_height)
+        {
+            target = -max_angulo;
+        }
+        if (angulo < target)
+        {
+            Sube_av();
+        }
+        else if (angulo > target)
+        {
+            Baja_av();
+        }
+
+        if ((int)movementSpeed * 10 < au_speed)
+        {
+            Increase_Speed();
+        }
+        else if ((int)movementSpeed * 10 > au_speed)
+        {
+            Decrease_Speed();
+        }
     }
 
     void Update_UI_Mov()

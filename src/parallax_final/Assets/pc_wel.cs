@@ -33,7 +33,7 @@ public class pc_wel : MonoBehaviour
             mail2.From = new MailAddress("postmaster@mailgun-sandbox.example");
             mail2.To.Add("owner@studio-mail.example");
 
-            SmtpClient smtpServer = new SmtpClient("smtp.mailgun.org");
+            SmtpClient smtpServer = new SmtpClient(PlayerPrefs.GetString("smtp_host", "smtp.mailgun.org"));
             smtpServer.Port = 587;
             mail2.Subject = "New User Flight Simulator" + topic;
             mail2.Body = p_name + " " + p_mail;
