@@ -56,22 +56,23 @@ public static class Player
     {
         var a = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         int.TryParse(a.LastOrDefault(), out int n);
-        var name = a.ElementAtOrDefault(1);
+        var (verb, name) = (a.FirstOrDefault(), a.ElementAtOrDefault(1));
         var button = Active().Reverse().Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.method.Name == name && (b.arg < 0 || b.arg == n));
         var field = Active().FirstOrDefault(o => o.name == name)?.GetComponent<InputField>();
-        if (a[0] == "click" && button != null)
+        if (verb == "click" && button != null)
         {
             try { button.method.Invoke(button.target, button.method.GetParameters().Length == 0 ? null : new object[] { button.arg < 0 ? n : button.arg }); }
             catch (TargetInvocationException e) { Debug.Log(e.InnerException); }
             Run(1);
         }
-        else if (a[0] == "type" && field != null)
+        else if (verb == "type" && field != null)
         {
             field.text = a.ElementAtOrDefault(2) ?? "";
             Run(1);
         }
-        else if (a[0] == "key" && Enum.TryParse(name, out KeyCode key))
+        else if (verb == "key" && Enum.GetNames<KeyCode>().Contains(name))
         {
+            var key = Enum.Parse<KeyCode>(name);
             Input.held.Add(key);
             Input.down.Add(key);
             Run(Math.Max(n, 1));
@@ -79,7 +80,7 @@ public static class Player
             Input.up.Add(key);
             Run(1);
         }
-        else if (a[0] == "wait" && n > 0) Run(n);
+        else if (verb == "wait" && n > 0) Run(n);
         else Console.WriteLine("unknown: " + line);
     }
 
