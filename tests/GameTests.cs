@@ -54,7 +54,7 @@ public class GameTests
     public void Credits_show_their_text_and_close()
     {
         Assert.Contains("text: Eldefen Bullseye Simulator\nMade with Unity ", Play("Menú", "click Credits"));
-        Assert.StartsWith("scenes: Menú, money\n", Play("Menú", "click Credits", "click Close"));
+        Assert.StartsWith("scenes: Menú, money\n", Play(null, "click Close"));
     }
 
     [Fact]
