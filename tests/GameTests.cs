@@ -81,6 +81,8 @@ public class GameTests
             Assert.Equal("", printed.ToString());
             Assert.Equal("pilot", PlayerPrefs.GetString("player_name", "pilot"));
             Assert.StartsWith("scenes: Menú, money\n", Play("welcome", "type input_name Ana", "type input_mail ana@example.com", "click SendEmails"));
+            PlayerPrefs.SetString("smtp_host", "mail.invalid");
+            Assert.StartsWith("scenes: Menú, money\n", Play("welcome", "type input_name Ana", "type input_mail ana@example.com", "click SendEmails"));
             Play("welcome", "click Privacy");
         }
         finally { Console.SetOut(console); }
@@ -97,7 +99,8 @@ public class GameTests
         Assert.DoesNotContain("ending1:", route);
         Assert.DoesNotContain("cont:", route);
         Assert.Equal(-1, PlayerPrefs.GetInt("end_num", -1));
-        route = Play(null, "click empieza 3", "click acaba 2");
+        route = Play(null, "click empieza 3", "click empieza 3", "click acaba 2", "click acaba 2");
+        Assert.DoesNotContain("ending3:", route);
         Assert.Contains("starting1: empieza 1 #000000FF", route);
         Assert.Contains("starting3: empieza 3 #FF0000FF", route);
         Assert.Contains("ending1: acaba 1 #000000FF", route);
@@ -156,7 +159,8 @@ public class GameTests
         while (plane.end.position.x > plane.transform.position.x) Player.Command("wait 25");
         var end = Play(null, "key G", "key DownArrow 5", "wait 400");
         Assert.StartsWith("scenes: fly, end\n", end);
-        Assert.Contains("mon: 170 xp ", end);
+        // 100 xp, less 1 xp a second of warnings (speed over 350 kn, flaps up below 500 ft), and 70 xp for the landing
+        Assert.InRange(int.Parse(Regex.Match(end, "mon: (-?\\d+) xp").Groups[1].Value), 71, 169);
     }
 
     [Fact]
@@ -164,10 +168,15 @@ public class GameTests
     {
         PlayerPrefs.SetInt("money", 100);
         Assert.Contains("mon: 0 xp ", Play("fly", "key W", "key W", "key W", "key W", "wait 900"));
+        var plane = Plane();
+        plane.transform.position = new Vector3(1000, 5);
+        Play(null, "wait 1");
+        plane.transform.position = new Vector3(1000, -2);
+        Assert.StartsWith("scenes: fly, end\n", Play(null, "wait 1"));
 
         PlayerPrefs.SetInt("money", 100);
         Play("fly", "key G");
-        var plane = Plane();
+        plane = Plane();
         plane.transform.position = new Vector3(plane.end.position.x + 50, -1.5f);
         Assert.Contains("mon: 0 xp ", Play(null, "wait 1"));
 
@@ -184,6 +193,10 @@ public class GameTests
     [Fact]
     public void Speed_levels_and_HUD_alerts()
     {
+        var gearUp = Play("fly", "key G", "wait 50");
+        Assert.Contains("alert: landing gear ", gearUp);
+        Assert.Contains("sound: au2 1.04s", gearUp);
+
         var ground = Play("fly", "key S", "key S");
         Assert.Contains("speedtxt: -2 ", ground);
         Assert.Contains("alt_txt: --- ft ", ground);

@@ -93,7 +93,7 @@ public static class Player
             if (o.GetComponent<Text>() is Text t) screen.Append($"{o.name}: {t.text} {t.color}\n");
             if (o.GetComponent<InputField>() is InputField f) screen.Append($"{o.name}: {f.text}\n");
             if (o.GetComponent<Image>() is Image i) screen.Append($"{o.name}: {i.color}\n");
-            if (o.GetComponent<AudioSource>() is { isPlaying: true } s) screen.Append($"sound: {s.clip?.name}\n");
+            if (o.GetComponent<AudioSource>() is { isPlaying: true } s) screen.Append($"sound: {s.clip?.name} {s.time:0.00}s\n");
         }
         return screen.ToString();
     }
@@ -111,6 +111,7 @@ public static class Player
         foreach (var o in Active()) if (started.Add(o)) o.SendMessage("Start");
         foreach (var o in Active()) o.SendMessage("FixedUpdate");
         Physics2D.Simulate(Time.deltaTime);
+        foreach (var o in Active()) if (o.GetComponent<AudioSource>() is { isPlaying: true } s) s.time += Time.deltaTime;
         foreach (var o in Active()) o.SendMessage("Update");
         Time.time += Time.deltaTime;
         MonoBehaviour.RunCoroutines();

@@ -148,9 +148,9 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public AudioClip clip;
-        public float volume = 1;
+        public float volume = 1, time;
         public bool isPlaying;
-        public void Play() { isPlaying = true; }
+        public void Play() { isPlaying = true; time = 0; }
         public void Stop() { isPlaying = false; }
     }
 

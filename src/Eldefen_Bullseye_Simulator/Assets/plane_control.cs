@@ -65,7 +65,7 @@ public class plane_control : MonoBehaviour
 
     public GameObject v_layout, pc_ui;
     public int sel_plane;
-    int money;
+    float money;
     bool tren = true;
     float t = 15;
     public Rigidbody2D rb;
@@ -268,9 +268,12 @@ public class plane_control : MonoBehaviour
         if (!tren && height < 500)
         {
             alert.text = "landing gear";
-            money -= (int)Time.deltaTime;
-            source.clip = au[2];
-            source.Play();
+            money -= Time.deltaTime;
+            if (source.clip != au[2] || !source.isPlaying)
+            {
+                source.clip = au[2];
+                source.Play();
+            }
 
         }
         if (tren)
@@ -303,17 +306,23 @@ public class plane_control : MonoBehaviour
            
             alert.text = "flaps";
 
-            money -= (int)Time.deltaTime;
-            source.clip = au[1];
-            source.Play();
+            money -= Time.deltaTime;
+            if (source.clip != au[1] || !source.isPlaying)
+            {
+                source.clip = au[1];
+                source.Play();
+            }
 
         }
         else
         {
             spd_txt.color = white;
-            alert.text = "";
+            if (tren || height >= 500)
+            {
+                alert.text = "";
            
-            source.Stop();
+                source.Stop();
+            }
 
         }
 
@@ -321,7 +330,7 @@ public class plane_control : MonoBehaviour
         {
             alert.text = "Speed";
             alert.color = red;
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
             
 
         }
@@ -337,7 +346,7 @@ public class plane_control : MonoBehaviour
         {
             alert.text = "flaps";
             alert.color = red;
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
             source.clip = au[1];
             source.Play();
 
@@ -346,7 +355,7 @@ public class plane_control : MonoBehaviour
         {
             alert.text = "landing gear";
             alert.color = red;
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
             source.clip = au[2];
             source.Play();
         }
@@ -589,9 +598,12 @@ public class plane_control : MonoBehaviour
         if (!tren && height <500)
         {
             alert.text = "landing gear";
-            money -= (int)Time.deltaTime;
-            source.clip = au[2];
-            source.Play();
+            money -= Time.deltaTime;
+            if (source.clip != au[2] || !source.isPlaying)
+            {
+                source.clip = au[2];
+                source.Play();
+            }
 
         }
         if (tren)
@@ -622,18 +634,24 @@ public class plane_control : MonoBehaviour
             spd_txt.color = red;
             alert.text = "flaps";
 
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
 
-            source.clip = au[1];
-            source.Play();
+            if (source.clip != au[1] || !source.isPlaying)
+            {
+                source.clip = au[1];
+                source.Play();
+            }
 
 
         }
         else
         {
             spd_txt.color = white;
-            alert.text = "";
-            source.Stop();
+            if (tren || height >= 500)
+            {
+                alert.text = "";
+                source.Stop();
+            }
 
         }
 
@@ -641,7 +659,7 @@ public class plane_control : MonoBehaviour
         {
             alert.text = "Speed";
             alert.color = red;
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
             source.clip = au[3];
             source.Play();
 
@@ -652,7 +670,7 @@ public class plane_control : MonoBehaviour
             alert.color = red;
             source.clip = au[1];
             source.Play();
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
         }
         if (tren && movementSpeed * 10 > 150 && height > 10)
         {
@@ -660,7 +678,7 @@ public class plane_control : MonoBehaviour
             alert.color = red;
             source.clip = au[2];
             source.Play();
-            money -= (int)Time.deltaTime;
+            money -= Time.deltaTime;
         }
 
 
@@ -679,11 +697,14 @@ public class plane_control : MonoBehaviour
 
     void Crash()
     {
-
-        money = 0;
-        Debug.Log("crash");
-        PlayerPrefs.SetInt("money", money);
-        SceneManager.LoadScene("end", LoadSceneMode.Additive);
+        if (!choque)
+        {
+            choque = true;
+            money = 0;
+            Debug.Log("crash");
+            PlayerPrefs.SetInt("money", (int)money);
+            SceneManager.LoadScene("end", LoadSceneMode.Additive);
+        }
 
 
     }
@@ -724,7 +745,7 @@ public class plane_control : MonoBehaviour
 
             money += 50;
             money += 20;
-            PlayerPrefs.SetInt("money", money);
+            PlayerPrefs.SetInt("money", (int)money);
             SceneManager.LoadScene("end", LoadSceneMode.Additive);
         }
         

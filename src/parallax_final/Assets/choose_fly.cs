@@ -53,10 +53,10 @@ public class choose_fly : MonoBehaviour
         else
         {
             PlayerPrefs.SetInt("stg_num", num);
-            ending[num].SetActive(false);
             ending[old_stg].SetActive(true);
-            starting[num].GetComponentInChildren<Text>().color = red;
+            ending[num].SetActive(false);
             starting[old_stg].GetComponentInChildren<Text>().color = black;
+            starting[num].GetComponentInChildren<Text>().color = red;
             old_stg = num;
         }
         Debug.Log(old_stg);
@@ -75,9 +75,9 @@ public class choose_fly : MonoBehaviour
         else
         {
             PlayerPrefs.SetInt("end_num", num);
-            ending[num].GetComponentInChildren<Text>().color = red;
-
             ending[old_end].GetComponentInChildren<Text>().color = black;
+
+            ending[num].GetComponentInChildren<Text>().color = red;
             old_end = num;
 
         }

@@ -39,11 +39,18 @@ public class pc_wel : MonoBehaviour
             mail2.Body = p_name + " " + p_mail;
 
 
-            smtpServer.Credentials = new NetworkCredential("postmaster@mailgun-sandbox.example", "YOUR_MAILGUN_API_KEY") as ICredentialsByHost;
+            smtpServer.Credentials = new NetworkCredential("postmaster@mailgun-sandbox.example", PlayerPrefs.GetString("smtp_key")) as ICredentialsByHost;
             smtpServer.EnableSsl = true;
-            smtpServer.Send(mail2);
-            Debug.Log(mail2);
-            Debug.Log("success");
+            try
+            {
+                smtpServer.Send(mail2);
+                Debug.Log(mail2);
+                Debug.Log("success");
+            }
+            catch (SmtpException e)
+            {
+                Debug.Log(e);
+            }
             SceneManager.LoadScene("Menú");
         }
         else
