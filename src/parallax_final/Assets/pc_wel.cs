@@ -39,7 +39,7 @@ public class pc_wel : MonoBehaviour
             mail2.Body = p_name + " " + p_mail;
 
 
-            smtpServer.Credentials = new NetworkCredential("postmaster@mailgun-sandbox.example", PlayerPrefs.GetString("smtp_key")) as ICredentialsByHost;
+            smtpServer.Credentials = new NetworkCredential("postmaster@mailgun-sandbox.example", PlayerPrefs.GetString("smtp_key"));
             smtpServer.EnableSsl = true;
             try
             {
